@@ -25,10 +25,29 @@ public class Card_Manager : MonoBehaviour
     private bool _is_on_game;
 
     /// <summary>
-    /// Only face cards and aces are mapped here, ace ranking highest at 14; Define_Dict is never
-    /// called in the shown code, so the map stays empty.
+    /// Only face cards and aces are mapped here, ace ranking highest at 14; Start fills the map
+    /// through Define_Dict.
     /// </summary>
     private Dictionary<string, int> _value_number = new Dictionary<string, int>();
+
+    // Start is called before the first frame update, once Instantiator_Script has set Family, Value
+    // and IsHidden
+    void Start()
+    {
+        Define_Dict();
+        _number = _value_number.ContainsKey(_value) ? _value_number[_value] : int.Parse(_value);
+        _color = (_family == "hearts" || _family == "diamonds") ? "red" : "black";
+        stock = GameObject.FindGameObjectWithTag("Stock_tag");
+
+        def_scale_x = transform.localScale.x;
+        def_scale_z = transform.localScale.z;
+        hide_rot = 180f;
+        scale_changer = 0.6f;
+
+        front = transform.Find("Front").gameObject;
+        front.GetComponent<MeshRenderer>().material.mainTexture = Resources.Load<Texture>("Cards/" + name);
+        Shows(!_is_hidden);
+    }
 
     private void Define_Dict()
     {

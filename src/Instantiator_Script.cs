@@ -128,7 +128,7 @@ public class Instantiator_Script : MonoBehaviour
             }
 
             // Cycles 0,1,2,3,1,2,3,...: after the first player, south gets no further seats.
-            var = (var >= 3) ? var - 3 : var + 1;
+            var = (var >= 3) ? var - 2 : var + 1;
         }
         
         sides_list.Add("south", players_S);
@@ -253,6 +253,7 @@ public class Instantiator_Script : MonoBehaviour
             card.tag = "CARD_tag";
 
             current_card_manager = card.GetComponent<Card_Manager>();
+            current_card_manager.Name = _name;
             current_card_manager.Family = _family;
             current_card_manager.Value = _value;
             current_card_manager.BelongsTo = stock.name;

@@ -11,24 +11,20 @@ namespace UnityEngine
     /// </summary>
     public class Transform : Component
     {
-        internal Transform _parent;
         internal List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition;
         public Vector3 eulerAngles;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
-        public Transform parent
-        {
-            get { return _parent; }
-        }
+        public Transform parent { get; internal set; }
 
         /// <summary>
         /// The scripts set it on root objects only; on a child the value is taken as local.
         /// </summary>
         public Vector3 position
         {
-            get { return _parent == null ? localPosition : _parent.ToWorld(localPosition); }
+            get { return parent == null ? localPosition : parent.ToWorld(localPosition); }
             set { localPosition = value; }
         }
 
@@ -40,7 +36,7 @@ namespace UnityEngine
 
         public Vector3 lossyScale
         {
-            get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
+            get { return parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale); }
         }
 
         public Vector3 right
@@ -61,8 +57,8 @@ namespace UnityEngine
         /// </summary>
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            _parent?.children.Remove(this);
-            _parent = p;
+            parent?.children.Remove(this);
+            parent = p;
             p.children.Add(this);
         }
 
@@ -74,13 +70,13 @@ namespace UnityEngine
         private Vector3 ToWorld(Vector3 v)
         {
             Vector3 p = localPosition + Rotate(Vector3.Scale(localScale, v));
-            return _parent == null ? p : _parent.ToWorld(p);
+            return parent == null ? p : parent.ToWorld(p);
         }
 
         private Vector3 Direction(Vector3 v)
         {
             v = Rotate(v);
-            return _parent == null ? v : _parent.Direction(v);
+            return parent == null ? v : parent.Direction(v);
         }
 
         private Vector3 Rotate(Vector3 v)

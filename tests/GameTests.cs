@@ -48,11 +48,12 @@ public class GameTests
     }
 
     /// <summary>
-    /// Answers, reveals and goes on with whatever button is shown, until the end menu opens.
+    /// Answers, reveals and goes on with whatever button is shown, until the screen shows the
+    /// given word.
     /// </summary>
-    static string PlayToEnd(string screen)
+    static string PlayUntil(string screen, string word)
     {
-        while (!Buttons(screen).Contains("Replay Button"))
+        while (!screen.Contains(word))
         {
             screen = Program.Command("click " + new[] { "Start Button", "red", "Pos", "clubs", "Ok Button", "Next Button" }.First(Buttons(screen).Contains));
         }
@@ -212,12 +213,8 @@ public class GameTests
     [Fact]
     public void PyramidRevealsWithMultiplierColoursInterludeAndFin()
     {
-        string screen = Run(ToGame.Append("click Start Button").ToArray());
-        while (!screen.Contains("TempText1"))
-        {
-            screen = Program.Command("click " + new[] { "red", "Pos", "clubs", "Next Button" }.First(Buttons(screen).Contains));
-        }
-        Program.Command("click Ok Button");
+        PlayUntil(Run(ToGame), "TempText1");
+        string screen = Program.Command("click Ok Button");
         int[] multiplier = { 1, 1, 2, 2, 3, 3, 4, 4, 1, 1 };
         for (int c = 0; c < 10; c++)
         {
@@ -258,14 +255,14 @@ public class GameTests
     [Fact]
     public void EndMenuReplaysForTheSamePlayersOrGoesBackToMenu()
     {
-        PlayToEnd(Run(ToGame));
+        PlayUntil(Run(ToGame), "Replay Button");
         string screen = Program.Command("click Replay Button");
         Assert.Equal(new[] { "Start Button" }, Buttons(screen));
         Assert.All(Names, name => Assert.Contains("player " + name + " ", screen));
         Assert.Equal(52, Cards().Count(c => c.IsHidden));
         Assert.Equal(42, Cards().Count(c => c.BelongsTo == "Stock"));
 
-        PlayToEnd(screen);
+        PlayUntil(screen, "Replay Button");
         screen = Program.Command("click Menu Button");
         Assert.Contains("== Menu ==", screen);
         Assert.Equal(2, Regex.Matches(screen, "^field \\d \\[Joueur \\d\\] \"\"", RegexOptions.Multiline).Count);

@@ -238,6 +238,13 @@ public class H_Script : MonoBehaviour
 
     public void checkHResults()
     {
+        // After card 9 the relabelled "FIN" button only opens the end menu.
+        if (round > 14)
+        {
+            NextRound();
+            return;
+        }
+
         // Reveal round 5 turns pyramid card 0, so round r turns card r-5, up to card 9 at round
         // 14.
         int c = round - 5;

@@ -238,7 +238,10 @@ public class GameTests
             Assert.Equal(c % 2 == 0 ? 55 / 255f : 210 / 255f, ann.drinkPanel.GetComponent<UnityEngine.UI.Image>().color.r);
         }
         Assert.Contains("NextText: FIN", screen);
+        Func<string[]> sips = () => Names.Select(n => GameObject.Find(n + "_player").GetComponent<Player_Manager>().drinkText.text).ToArray();
+        string[] last_sips = sips();
         Assert.Contains("Replay Button", Program.Command("click Next Button"));
+        Assert.Equal(last_sips, sips());
     }
 
     [Fact]

@@ -86,7 +86,7 @@ public class Instantiator_Script : MonoBehaviour
         //Instanciating Players       
         int n = players_list.Count;
         int j = 0;
-        int var = 0;
+        int side_slot = 0;
         
         // Seating order depends on parity: even counts use S, N, W, E so the first two face each
         // other; odd counts use S, W, E, N.
@@ -100,7 +100,7 @@ public class Instantiator_Script : MonoBehaviour
 
         foreach (string name in players_list)
         {
-            switch (var)
+            switch (side_slot)
             {
                 case 0:
                     players_S.Add(name);
@@ -128,7 +128,7 @@ public class Instantiator_Script : MonoBehaviour
             }
 
             // Cycles 0,1,2,3,1,2,3,...: after the first player, south gets no further seats.
-            var = (var >= 3) ? var - 2 : var + 1;
+            side_slot = (side_slot >= 3) ? side_slot - 2 : side_slot + 1;
         }
         
         sides_list.Add("south", players_S);
@@ -136,7 +136,7 @@ public class Instantiator_Script : MonoBehaviour
         sides_list.Add("west", players_W);
         sides_list.Add("east", players_E);
         
-        float x, y;
+        float x, z;
         int num;
         // Positions are stored as strings and parsed back below, so parsing has to use the same
         // culture as ToString.
@@ -147,19 +147,19 @@ public class Instantiator_Script : MonoBehaviour
 
             foreach(string name in item.Value)
             {
-                float z = 0;
+                float rot_y = 0;
 
                 if (item.Key == "south" || item.Key == "north")
                 {                    
                     if (item.Key == "south")
                     {
-                        y = gp.position.z - gpHeight/2f;
-                        z = 0;
+                        z = gp.position.z - gpHeight/2f;
+                        rot_y = 0;
                     }
                     else
                     {
-                        y = gp.position.z + gpHeight/2f;
-                        z = 180f;
+                        z = gp.position.z + gpHeight/2f;
+                        rot_y = 180f;
                     }
                     // Players spread evenly along a side: with 2 on a side of width 6, they sit at
                     // -1 and +1 from the centre.
@@ -170,22 +170,21 @@ public class Instantiator_Script : MonoBehaviour
                     if (item.Key == "west")
                     {
                         x = gp.position.x - gpWidth/2f;
-                        z = 90;
+                        rot_y = 90;
                     }   
                     else
                     {
                         x = gp.position.x + gpWidth/2f;
-                        z = -90;
+                        rot_y = -90;
                     }
-                    // Variable y holds the world Z coordinate; the players' height comes from the
-                    // prefab.
-                    y = gp.position.z - gpHeight/2f + (gpHeight/(side_num+1)) * n_side;
+                    // Only X and Z are worked out here; the players' height comes from the prefab.
+                    z = gp.position.z - gpHeight/2f + (gpHeight/(side_num+1)) * n_side;
                 }
 
                 players_final[j, 0] = name;
                 players_final[j, 1] = x.ToString();
-                players_final[j, 2] = y.ToString();
-                players_final[j, 3] = z.ToString();
+                players_final[j, 2] = z.ToString();
+                players_final[j, 3] = rot_y.ToString();
 
                 j++;
                 n_side++;

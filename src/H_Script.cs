@@ -338,7 +338,6 @@ public class H_Script : MonoBehaviour
             // A new list per player is needed because each one is stored in the dictionary; a
             // shared list would alias every player.
             cards_numbers = new List<int>();
-            cards_numbers.Clear();
             foreach(GameObject card in player.GetComponent<Player_Manager>().MyCards)
             {
                 cards_numbers.Add(card.GetComponent<Card_Manager>().Number);

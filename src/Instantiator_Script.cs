@@ -137,7 +137,6 @@ public class Instantiator_Script : MonoBehaviour
         sides_list.Add("east", players_E);
         
         float x, z;
-        int num;
         // Positions are stored as strings and parsed back below, so parsing has to use the same
         // culture as ToString.
         foreach (KeyValuePair<string, List<string> > item in sides_list)
@@ -218,7 +217,6 @@ public class Instantiator_Script : MonoBehaviour
         //Shuffling algo
         System.Random rd = new System.Random();
         int n, randomIdx;
-        float offset = 1;
         card_list = new List<GameObject>();
         List<string> cards_for_h = new List<string>();
         List<string> random_cards_names = new List<string>();
@@ -259,7 +257,6 @@ public class Instantiator_Script : MonoBehaviour
             current_card_manager.IsHidden = true;
             current_card_manager.IsOnGame = false;
             card_list.Add(card);
-            offset++;
         }
     }
 

@@ -85,7 +85,6 @@ public class Player_Manager : MonoBehaviour
 
             // set renderQueue
             card_fb = new List<GameObject>();
-            card_fb.Clear();
             card_fb.Add(myCards[i].transform.Find("Front").gameObject);
             card_fb.Add(myCards[i].transform.Find("Back").gameObject);
 
@@ -140,10 +139,10 @@ public class Player_Manager : MonoBehaviour
     {
         Color c = new Color();
 
-        c.a = (float)pA / 255f;
-        c.r = (float)pR / 255f;
-        c.g = (float)pG / 255f;
-        c.b = (float)pB / 255f;
+        c.a = pA / 255f;
+        c.r = pR / 255f;
+        c.g = pG / 255f;
+        c.b = pB / 255f;
 
         drinkPanel.GetComponent<Image>().color = c;
 
@@ -151,7 +150,7 @@ public class Player_Manager : MonoBehaviour
         {
             // Under panels keep their own RGB and only take the new alpha.
             c = under_panel.GetComponent<Image>().color;
-            c.a = (float)pA / 255f;
+            c.a = pA / 255f;
 
             under_panel.GetComponent<Image>().color = c;
         }

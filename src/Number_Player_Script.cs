@@ -59,10 +59,10 @@ public class Number_Player_Script : MonoBehaviour
     public void Replace_IFs()
     {
         Get_Input_Fields();
-        float temp = pl_if_nb / 2;
-        int temp_int = (int)temp;
+        float half = pl_if_nb / 2;
+        int half_int = (int)half;
         // Two fields per line, rounded up, e.g. 5 fields give 3 lines.
-        nb_lines = temp - temp_int != 0 ? temp_int + 1 : temp_int;
+        nb_lines = half - half_int != 0 ? half_int + 1 : half_int;
 
         foreach (var go in pl_list_go)
         {
@@ -95,11 +95,11 @@ public class Number_Player_Script : MonoBehaviour
     public void Delete_Player_IF()
     {
         // Removes the highest-indexed field, found by its name.
-        GameObject temp = GameObject.Find((pl_if_nb - 1) + string.Empty);
+        GameObject last_field = GameObject.Find((pl_if_nb - 1) + string.Empty);
         // Deactivating first removes it from the tag search at once, since Destroy only takes
         // effect at frame end.
-        temp.SetActive(false);
-        Destroy(temp);
+        last_field.SetActive(false);
+        Destroy(last_field);
 
     }
 

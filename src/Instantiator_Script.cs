@@ -218,22 +218,22 @@ public class Instantiator_Script : MonoBehaviour
         System.Random rd = new System.Random();
         int n, randomIdx;
         card_list = new List<GameObject>();
-        List<string> cards_for_h = new List<string>();
+        List<string> cards_to_draw = new List<string>();
         List<string> random_cards_names = new List<string>();
 
         foreach (string c_name in cards_names)
         {
-                cards_for_h.Add(c_name);
+                cards_to_draw.Add(c_name);
         }
 
-        n = cards_for_h.Count;
+        n = cards_to_draw.Count;
         // Draws names at random without replacement, giving a uniform shuffle; each name is
         // removed once it is picked.
         for (int i = 0; i < n; i++)
         {    
-            randomIdx = rd.Next(cards_for_h.Count);
-            random_cards_names.Add(cards_for_h[randomIdx]);
-            cards_for_h.RemoveAt(randomIdx);
+            randomIdx = rd.Next(cards_to_draw.Count);
+            random_cards_names.Add(cards_to_draw[randomIdx]);
+            cards_to_draw.RemoveAt(randomIdx);
         }
         //Shuffling algo
 
